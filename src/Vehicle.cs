@@ -9,6 +9,7 @@ public class Vehicle : MonoBehaviour {
 	public Transform cameraTransform2;
 	
 	private float speed;
+	private int checkPointCount;
 	
 	void OnCollisionEnter (Collision collision) {
 		if(collision.gameObject.tag == "OBSTACLE") {
@@ -31,9 +32,10 @@ public class Vehicle : MonoBehaviour {
 
 	
 	public void PassCheckPoint() {
+		checkPointCount++;
 	}
 	
 	public int GetCheckPointCount() {
-		return 0;
+		return checkPointCount;
 	}
 }

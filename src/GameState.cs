@@ -1,0 +1,10 @@
+
+public class GameState {
+
+	public string name;
+
+	public GameState(string name)
+	{
+		this.name = name;
+	}
+}

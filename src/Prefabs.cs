@@ -1,0 +1,6 @@
+using UnityEngine;
+
+public class Prefabs {
+
+	public GameObject fxCrash;
+}
