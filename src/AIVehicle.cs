@@ -83,9 +83,10 @@ public class AIVehicle : MonoBehaviour {
 		// The target is flattened to the car's height, so only the horizontal offset steers.
 		Vector3 steeringVector = transform.InverseTransformPoint(new Vector3(waypoints[currentWaypoint].position.x,transform.position.y,waypoints[currentWaypoint].position.z));
 		// Steer is the sideways share of the direction times 0.1, so it stays within ±0.1. Torque
-		// is highest with the target straight ahead: z share 1, steer 0, torque 1.
+		// is highest with the target straight ahead: z share 1, steer 0, torque 1. With the target
+		// behind, torque is negative, so the car backs towards it while it turns.
 		inputSteer = steeringVector.x/steeringVector.magnitude *0.1f;
-		inputTorque = Mathf.Abs(steeringVector.z/steeringVector.magnitude - Mathf.Abs(inputSteer));
+		inputTorque = steeringVector.z/steeringVector.magnitude - Mathf.Abs(inputSteer);
 
 		// Within 4 units the next waypoint is taken, wrapping to the first.
 		if(steeringVector.magnitude < 4) 

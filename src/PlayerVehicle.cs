@@ -92,8 +92,8 @@ public class PlayerVehicle : MonoBehaviour {
 					RearRightWheel.motorTorque = 0;
 				}			
 			} else {
-				// The reverse loop stops only once the left rear wheel is below 5 rpm.
-				if (RearLeftWheel.rpm < MinWheelRPMForSound) {
+				// The reverse loop stops only once the left rear wheel is below 5 rpm either way.
+				if (Mathf.Abs(RearLeftWheel.rpm) < MinWheelRPMForSound) {
 					SoundManager.Instance.StopLoopedSound("sfx_reverse");
 					playingSound = false;
 				}

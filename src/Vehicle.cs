@@ -10,6 +10,7 @@ public class Vehicle : MonoBehaviour {
 	
 	private float speed;
 	private int checkPointCount;
+	private bool crashCoroutineStarted;
 	
 	void OnCollisionEnter (Collision collision) {
 		if(collision.gameObject.tag == "OBSTACLE") {
@@ -17,7 +18,11 @@ public class Vehicle : MonoBehaviour {
 			// contacts[0] only places the crash effect.
 			EffectManager.PlayUnparentedEffect(Singleton<GameManager>.Instance.prefabs.fxCrash, collision.contacts[0].point);
 			
-			StartCoroutine(CrashCoroutine());
+			// The flag keeps repeated contacts from pushing defeat twice.
+			if(!crashCoroutineStarted) {
+				StartCoroutine(CrashCoroutine());
+				crashCoroutineStarted = true;
+			}
 		}
 	}
 	

@@ -1,3 +1,5 @@
+using System.Collections;
+using System.Reflection;
 using UnityEngine;
 using Xunit;
 
@@ -185,11 +187,16 @@ public class BusTests : World {
 		Hit("Bus", "TrafficCar");
 		Assert.DoesNotContain("sfx_crash", Heard);
 		Hit("Bus", "Wall");
+		Hit("Bus", "Wall");
 		Assert.Contains("sound sfx_crash", Heard);
 		Assert.Equal(Find("Wall").transform.position, Find("FxCrash(Clone)").transform.position);
 		EngineHost.Run(0.48f);
 		Assert.Same(Game.gameStates.actionPhase, State);
 		EngineHost.Step();
 		Assert.Same(Game.gameStates.defeat, State);
+		// The second contact pushes no second defeat: the stack holds actionPhase and defeat.
+		EngineHost.Run(1);
+		Assert.Equal(2, ((ICollection)typeof(StateManager).GetField("states", BindingFlags.NonPublic | BindingFlags.Instance)
+			.GetValue(Game.stateManager)).Count);
 	}
 }
