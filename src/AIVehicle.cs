@@ -41,7 +41,7 @@ public class AIVehicle : MonoBehaviour {
 		Transform[] wayPts = waypointContainer.GetComponentsInChildren<Transform>();
 		waypoints = new List<Transform>();
 
-		int floop = 0;
+		int nearestIndex = 0;
 		float lastDistance = float.MaxValue;
 		for(int i = 0; i < wayPts.Length; i++)
 		{
@@ -49,19 +49,19 @@ public class AIVehicle : MonoBehaviour {
 				{			
 					if(Vector3.Distance(wayPts[i].position, transform.position) < lastDistance)
 					{
-						floop = i;
+						nearestIndex = i;
 						lastDistance = Vector3.Distance(wayPts[i].position, transform.position);
 					}
 				}
 		}
-		WayPoint wp = wayPts[floop].gameObject.GetComponent<WayPoint>();
+		WayPoint wp = wayPts[nearestIndex].gameObject.GetComponent<WayPoint>();
 		WayPoint first = wp;
 		// Follows next links until the chain ends or returns to the start, so a circular route is
 		// stored once.
 		do
 		{
 			waypoints.Add(wp.transform);
-			wp = wp.next as WayPoint;
+			wp = wp.next;
 		}while (wp != null && wp != first);
 
 	}
