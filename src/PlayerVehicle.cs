@@ -27,7 +27,7 @@ public class PlayerVehicle : MonoBehaviour {
 	private const float MAX_STEER_ANG = 2800.0f;
 
 	private const float STEER_ADJUSTMENT_FACTOR = 0.05f;
-	private const float BREAK_TIME = 1.0f;
+	private const float BRAKE_TIME = 1.0f;
 
 	public float[] GearRatio;
 	public int CurrentGear;
@@ -161,15 +161,15 @@ public class PlayerVehicle : MonoBehaviour {
 	}
 
 	/// <summary>
-	/// With BREAK_TIME 1 this runs about one second, halving speed each frame, then zeroes it and
+	/// With BRAKE_TIME 1 this runs about one second, halving speed each frame, then zeroes it and
 	/// restores default brakes.
 	/// </summary>
 	private IEnumerator BrakeRoutine() {
 		float ElapsedTime = 0.0f;
-		while (ElapsedTime < BREAK_TIME) {
-			ElapsedTime += Time.deltaTime/BREAK_TIME;
-			RearLeftWheel.brakeTorque += 0.01f*(Time.deltaTime/BREAK_TIME);
-			RearRightWheel.brakeTorque += 0.01f*(Time.deltaTime/BREAK_TIME);
+		while (ElapsedTime < BRAKE_TIME) {
+			ElapsedTime += Time.deltaTime/BRAKE_TIME;
+			RearLeftWheel.brakeTorque += 0.01f*(Time.deltaTime/BRAKE_TIME);
+			RearRightWheel.brakeTorque += 0.01f*(Time.deltaTime/BRAKE_TIME);
 			rigidbody.velocity*=0.5f;
 			yield return null;
 		}
