@@ -33,7 +33,7 @@ public class PlaneMovement : MonoBehaviour {
 	const float minDrag = 0f;
 	const float maxDrag = 5f;
 	
-	private float dampedthrottleSpeed;
+	private float dampedThrottleSpeed;
 	
 	private float bankingRotation;
 	private float dampedRotation;
@@ -68,10 +68,10 @@ public class PlaneMovement : MonoBehaviour {
 		{
 			// Starts at half of maxThrottleSpeed, 37500 of 75000.
 			throttleSpeed = 37500f;
-			dampedthrottleSpeed = throttleSpeed;
+			dampedThrottleSpeed = throttleSpeed;
 
-			dampedthrottleSpeed = Mathf.Clamp(dampedthrottleSpeed, 0, maxThrottleSpeed);
-			myRigidBody.AddForce(transform.forward*dampedthrottleSpeed);
+			dampedThrottleSpeed = Mathf.Clamp(dampedThrottleSpeed, 0, maxThrottleSpeed);
+			myRigidBody.AddForce(transform.forward*dampedThrottleSpeed);
 			
 			Vector3 horizontalSpeed = new Vector3(myRigidBody.velocity.x,0,myRigidBody.velocity.z);
 			// Drag rises linearly with horizontal speed: 0 at rest, 2.5 at 100, and 5 from 200 up,
@@ -139,16 +139,16 @@ public class PlaneMovement : MonoBehaviour {
 		if(earthbound)
 		{
 			// Throttle eases more slowly on the ground (0.1×dt) than in the air (0.25×dt).
-			dampedthrottleSpeed = Mathf.Lerp(dampedthrottleSpeed, throttleSpeed, Time.deltaTime * 0.1f);
+			dampedThrottleSpeed = Mathf.Lerp(dampedThrottleSpeed, throttleSpeed, Time.deltaTime * 0.1f);
 		}
 		else
 		{
-			dampedthrottleSpeed = Mathf.Lerp(dampedthrottleSpeed, throttleSpeed, Time.deltaTime * 0.25f);
+			dampedThrottleSpeed = Mathf.Lerp(dampedThrottleSpeed, throttleSpeed, Time.deltaTime * 0.25f);
 		}
 		
 		// In the air the push never drops below 5000; on the ground it can reach 0.
-		dampedthrottleSpeed = Mathf.Clamp(dampedthrottleSpeed, (earthbound) ? 0 : minAirThrottleSpeed, maxThrottleSpeed);
-		myRigidBody.AddForce(transform.forward*dampedthrottleSpeed);
+		dampedThrottleSpeed = Mathf.Clamp(dampedThrottleSpeed, (earthbound) ? 0 : minAirThrottleSpeed, maxThrottleSpeed);
+		myRigidBody.AddForce(transform.forward*dampedThrottleSpeed);
 
 		
 		// A ground start plays the take-off sound once, when throttle first becomes nonzero. The
@@ -262,12 +262,12 @@ public class PlaneMovement : MonoBehaviour {
 			if(Singleton<GameManager>.Instance.currentLevelIndex < 10) {
 				// Below 30 units, pitch starts at 0.2 of full and grows with height. Before level
 				// 10, 0.2×(1+30/7.5) reaches full at 30; later levels grow half as fast.
-				pitchTorque = percentage * 20 * 0.2f * (1 + distanceFromGround/7.5f);
+				pitchTorque = percentage * maxPitchAngle * 0.2f * (1 + distanceFromGround/7.5f);
 			} else {
-				pitchTorque = percentage * 20 * 0.2f * (1 + distanceFromGround/15.5f);
+				pitchTorque = percentage * maxPitchAngle * 0.2f * (1 + distanceFromGround/15.5f);
 			}
 		} else {
-			pitchTorque = percentage * 20;
+			pitchTorque = percentage * maxPitchAngle;
 		}
 	}
 	
