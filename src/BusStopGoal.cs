@@ -31,7 +31,7 @@ public class BusStopGoal : BusStop {
 			// halfway point; otherwise its arrival sets victory.
 			if(playerVehicle.GetPassengerCount() > 0)
 			{
-				sk.OnHalfWay += SchoolKidArrived;
+				sk.OnHalfWay += SchoolKidHalfWay;
 			}else
 			{
 				sk.OnArrival += SetVictory;
@@ -42,7 +42,7 @@ public class BusStopGoal : BusStop {
 	/// <summary>
 	/// Handles the previous kid's OnHalfWay and repeats the same chain step.
 	/// </summary>
-	void SchoolKidArrived ()
+	void SchoolKidHalfWay ()
 	{
 		GameObject go = playerVehicle.GetPassenger();
 		
@@ -57,7 +57,7 @@ public class BusStopGoal : BusStop {
 		
 		if(playerVehicle.GetPassengerCount() > 0)
 		{
-			sk.OnHalfWay += SchoolKidArrived;
+			sk.OnHalfWay += SchoolKidHalfWay;
 		}else
 		{
 			sk.OnArrival += SetVictory;
