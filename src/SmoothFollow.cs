@@ -49,7 +49,7 @@ public class SmoothFollow : MonoBehaviour {
 		if(shakeInt < 0){shakeInt = 0;}
 		if(shakeInt != 0){
 			// Loses 5 × intensity per second, e.g. 10% per 0.02 s step.
-			shakeInt -= 1*decrease*shakeInt*Time.deltaTime;
+			shakeInt -= decrease*shakeInt*Time.deltaTime;
 		}
 
 		Quaternion cameraRotation = transform.rotation;
