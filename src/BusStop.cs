@@ -15,14 +15,14 @@ public class BusStop : MonoBehaviour {
 	void Update()
 	{
 		// The door may open only while every point reports the vehicle over it. With no points,
-		// the flag stays true.
-		bool flag = true;
+		// it stays true.
+		bool vehicleOverAllPoints = true;
 		foreach(BusStopCollisionPoint point in collisionPoints)
 		{
 			if(!point.isVehicleOver)
-				flag = false;
+				vehicleOverAllPoints = false;
 		}
-		if(flag == true)
+		if(vehicleOverAllPoints == true)
 			canOpenDoor = true;
 		else
 			canOpenDoor = false;
